@@ -158,4 +158,9 @@ public class Monster : Unit
 	{
 		return _monsterImage.bounds;
 	}
+	
+	void OnMouseDown()
+	{
+		FeverManager.instance.OnMonsterTouched(this);
+	}
 }

@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The typed commands that stand in for the screen and the touch: one a line, each answered with a short result.
+public static class Commands
+{
+	public const float FrameTime = 0.05f;
+	public static bool Quitting { get; private set; }
+
+	public const string Help =
+		"wait <seconds> | click <path> | call <path> <Component> <Method> [args] | type <path> <text> |\n" +
+		"hold <path> <seconds> | tap <path>|monster | show [path] | quit";
+
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return null;
+		try
+		{
+			string result = Do(words[0].ToLowerInvariant(), words, line.Trim());
+			if (!Quitting && words[0] != "wait" && words[0] != "show")
+				Engine.Advance(2 * FrameTime, FrameTime);
+			return result;
+		}
+		catch (Exception e)
+		{
+			if (e is TargetInvocationException && e.InnerException != null)
+				e = e.InnerException;
+			return "error: " + e.GetType().Name + ": " + e.Message;
+		}
+	}
+
+	static string Do(string cmd, string[] w, string line)
+	{
+		switch (cmd)
+		{
+			case "wait":
+				Need(w, 2);
+				float seconds = ParseFloat(w[1]);
+				Engine.Advance(seconds, FrameTime);
+				return "t=" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s";
+			case "click":
+				Need(w, 2);
+				return Click(Find(w[1], true));
+			case "call":
+				Need(w, 4);
+				return Call(Find(w[1], false), w[2], w[3], w.Skip(4).ToArray());
+			case "type":
+				Need(w, 2);
+				return Type(Find(w[1], true), Rest(line, 2));
+			case "hold":
+				Need(w, 3);
+				return Hold(Find(w[1], true), ParseFloat(w[2]));
+			case "tap":
+				Need(w, 2);
+				return Tap(w[1]);
+			case "show":
+				return Show(w.Length > 1 ? w[1] : null);
+			case "quit":
+				Quitting = true;
+				Engine.Quit();
+				return "bye";
+			case "help":
+				return Help;
+			default:
+				throw new ArgumentException("unknown command '" + cmd + "'; commands: " + Help);
+		}
+	}
+
+	static void Need(string[] w, int count)
+	{
+		if (w.Length < count)
+			throw new ArgumentException("too few arguments; commands: " + Help);
+	}
+
+	// the text after the first n words of the line, as typed
+	static string Rest(string line, int n)
+	{
+		string s = line;
+		for (int i = 0; i < n; i++)
+		{
+			s = s.TrimStart();
+			int sp = s.IndexOfAny(new[] { ' ', '\t' });
+			s = sp < 0 ? "" : s.Substring(sp + 1);
+		}
+		return s.Trim();
+	}
+
+	static float ParseFloat(string s)
+	{
+		return float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
+	}
+
+	// ---- finding objects by path ----
+
+	static IEnumerable<GameObject> All(GameObject go)
+	{
+		yield return go;
+		for (int i = 0; i < go.transform.childCount; i++)
+			foreach (GameObject c in All(go.transform.GetChild(i).gameObject))
+				yield return c;
+	}
+
+	public static string PathOf(GameObject go)
+	{
+		string path = go.name;
+		for (Transform t = go.transform.parent; t != null; t = t.parent)
+			path = t.gameObject.name + "/" + path;
+		return path;
+	}
+
+	// A full path from a root ("Canvas/MenuGroup/PlayerMenu"), or the tail of one ("PlayerMenu/Tip", "StartButton").
+	public static GameObject Find(string path, bool activeOnly)
+	{
+		List<GameObject> found = new List<GameObject>();
+		foreach (GameObject root in Engine.Roots.ToList())
+			foreach (GameObject go in All(root))
+			{
+				string p = PathOf(go);
+				if (p == path || p.EndsWith("/" + path))
+					found.Add(go);
+			}
+		GameObject hit = found.FirstOrDefault(g => g.activeInHierarchy && PathOf(g) == path)
+			?? found.FirstOrDefault(g => g.activeInHierarchy);
+		if (hit == null && !activeOnly)
+			hit = found.FirstOrDefault();
+		if (hit == null)
+			throw new ArgumentException("no " + (activeOnly && found.Count > 0 ? "active " : "") + "object at '" + path + "'");
+		return hit;
+	}
+
+	// ---- the touches ----
+
+	static string Click(GameObject go)
+	{
+		Button button = go.GetComponent<Button>();
+		if (button != null)
+		{
+			if (!button.interactable || !button.enabled)
+				return PathOf(go) + ": not interactable";
+			button.onClick.Invoke();
+			return "clicked " + PathOf(go);
+		}
+		Toggle toggle = go.GetComponent<Toggle>();
+		if (toggle != null)
+		{
+			if (!toggle.interactable || !toggle.enabled)
+				return PathOf(go) + ": not interactable";
+			toggle.isOn = !toggle.isOn;
+			return PathOf(go) + " " + (toggle.isOn ? "on" : "off");
+		}
+		throw new ArgumentException(PathOf(go) + " has no Button or Toggle");
+	}
+
+	static string Call(GameObject go, string componentName, string methodName, string[] args)
+	{
+		Component component = go.GetComponents<Component>().FirstOrDefault(c => c != null && c.GetType().Name == componentName);
+		if (component == null)
+			throw new ArgumentException(PathOf(go) + " has no " + componentName);
+		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+		if (method == null)
+			throw new ArgumentException(componentName + " has no public " + methodName + " taking " + args.Length + " argument(s)");
+		ParameterInfo[] ps = method.GetParameters();
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+			values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+		object result = method.Invoke(component, values);
+		return "called " + componentName + "." + methodName + (method.ReturnType == typeof(void) ? "" : " -> " + result);
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t == typeof(string))
+			return s;
+		if (t.IsEnum)
+			return Enum.Parse(t, s, true);
+		if (t == typeof(bool))
+			return bool.Parse(s);
+		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	static string Type(GameObject go, string text)
+	{
+		InputField field = go.GetComponent<InputField>();
+		if (field == null)
+			throw new ArgumentException(PathOf(go) + " has no InputField");
+		field.text = text;
+		field.onEndEdit.Invoke(text);
+		return PathOf(go) + " = \"" + field.text + "\"";
+	}
+
+	// press, keep holding for the given time, release; prints what came up while it was held
+	static string Hold(GameObject go, float seconds)
+	{
+		HashSet<GameObject> before = new HashSet<GameObject>(ActiveObjects());
+		Engine.PointerDown(go);
+		Engine.Advance(seconds, FrameTime);
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject shown in ActiveObjects())
+			if (!before.Contains(shown) && (shown.transform.parent == null || before.Contains(shown.transform.parent.gameObject)))
+				ShowTree(shown, 1, sb, false);
+		Engine.PointerUp(go);
+		return "held " + PathOf(go) + " " + seconds.ToString(CultureInfo.InvariantCulture) + "s" + (sb.Length > 0 ? "; while held:\n" + sb.ToString().TrimEnd('\n') : "");
+	}
+
+	static List<GameObject> ActiveObjects()
+	{
+		List<GameObject> list = new List<GameObject>();
+		foreach (GameObject root in Engine.Roots.ToList())
+			foreach (GameObject go in All(root))
+				if (go.activeInHierarchy)
+					list.Add(go);
+		return list;
+	}
+
+	static string Tap(string target)
+	{
+		GameObject go;
+		if (target == "monster")
+		{
+			Monster m = FirstMonster();
+			if (m == null)
+				return "no live monster on floor " + InfoCenter.instance._playerInfo._currentTowerLevel;
+			go = m.gameObject;
+			Engine.Tap(go);
+			return "tapped " + PathOf(go) + (m._hp > 0 ? " hp " + m._hp + "/" + m._maxHp : " - killed");
+		}
+		go = Find(target, true);
+		Engine.Tap(go);
+		return "tapped " + PathOf(go);
+	}
+
+	public static Monster FirstMonster()
+	{
+		if (TowerManager.instance == null)
+			return null;
+		Level level = TowerManager.instance.GetLevel(InfoCenter.instance._playerInfo._currentTowerLevel);
+		foreach (Monster m in level.GetAllMonsters())
+			if (m != null && m.gameObject.activeInHierarchy && m._hp > 0)
+				return m;
+		return null;
+	}
+
+	// ---- what the screen shows ----
+
+	public static string Show(string path)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (path == null)
+		{
+			sb.Append(Status());
+			foreach (GameObject root in Engine.Roots.ToList())
+				if (root.activeInHierarchy && root.GetComponent<CanvasScaler>() != null)
+					ShowTree(root, 0, sb, false);
+		}
+		else
+		{
+			GameObject go = Find(path, false);
+			ShowTree(go, 0, sb, !go.activeInHierarchy);
+		}
+		return sb.ToString().TrimEnd('\n');
+	}
+
+	static string Status()
+	{
+		if (InfoCenter.instance == null || !InfoCenter.instance._loaded)
+			return "";
+		PlayerInfo p = InfoCenter.instance._playerInfo;
+		string s = "[gold " + p._money + ", diamonds " + p._diamond + ", floor " + p._currentTowerLevel;
+		if (TowerManager.instance != null)
+		{
+			int heroes = 0;
+			foreach (Hero h in UnityEngine.Object.FindObjectsOfType<Hero>())
+				heroes++;
+			s += ", heroes out " + heroes;
+			Monster m = FirstMonster();
+			if (m != null)
+				s += ", first monster hp " + m._hp + "/" + m._maxHp;
+		}
+		return s + ", t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s]\n";
+	}
+
+	// inactive objects show as one "(off)" line, unless the shown path itself is inactive
+	static void ShowTree(GameObject go, int depth, StringBuilder sb, bool all)
+	{
+		string indent = new string(' ', depth * 2);
+		if (!go.activeSelf && !all && depth > 0)
+		{
+			sb.Append(indent).Append(go.name).Append(" (off)\n");
+			return;
+		}
+		sb.Append(indent).Append(go.name).Append(Describe(go)).Append(go.activeSelf ? "" : " (off)").Append('\n');
+		if (go.GetComponent<InputField>() != null)
+			return;
+		for (int i = 0; i < go.transform.childCount; i++)
+			ShowTree(go.transform.GetChild(i).gameObject, depth + 1, sb, all);
+	}
+
+	static string Describe(GameObject go)
+	{
+		StringBuilder d = new StringBuilder();
+		InputField input = go.GetComponent<InputField>();
+		Text text = go.GetComponent<Text>();
+		if (input != null)
+			d.Append(" [input \"").Append(input.text).Append("\"]");
+		else if (text != null && !string.IsNullOrEmpty(text.text))
+			d.Append(" \"").Append(text.text.Replace("\n", " | ")).Append('"');
+		TextMesh mesh = go.GetComponent<TextMesh>();
+		if (mesh != null && !string.IsNullOrEmpty(mesh.text))
+			d.Append(" \"").Append(mesh.text).Append('"');
+		Slider slider = go.GetComponent<Slider>();
+		if (slider != null)
+			d.Append(" [").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
+		Button button = go.GetComponent<Button>();
+		if (button != null)
+			d.Append(button.interactable ? " (button)" : " (button, disabled)");
+		Toggle toggle = go.GetComponent<Toggle>();
+		if (toggle != null)
+			d.Append(toggle.isOn ? " [x]" : " [ ]");
+		Unit unit = go.GetComponent<Unit>();
+		if (unit != null && unit._maxHp != null)
+			d.Append(" hp ").Append(unit._hp).Append('/').Append(unit._maxHp);
+		else if (unit != null && unit._hp != null)
+			d.Append(" hp ").Append(unit._hp);
+		return d.ToString();
+	}
+}

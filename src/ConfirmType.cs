@@ -1,0 +1,6 @@
+public enum ConfirmType
+{
+    Lottory,
+    BuyDiamond,
+    BuyGold
+}
