@@ -197,28 +197,55 @@ public static class Commands
 		return PathOf(go) + " = \"" + field.text + "\"";
 	}
 
-	// press, keep holding for the given time, release; prints what came up while it was held
+	// press, keep holding for the given time, release; prints the parts of the screen that came up or changed while
+	// it was held (gauges that move by themselves aside), one part for each child of the canvas
 	static string Hold(GameObject go, float seconds)
 	{
-		HashSet<GameObject> before = new HashSet<GameObject>(ActiveObjects());
+		Dictionary<GameObject, string> before = Snapshot();
 		Engine.PointerDown(go);
 		Engine.Advance(seconds, FrameTime);
+		Dictionary<Transform, GameObject> parts = new Dictionary<Transform, GameObject>();
+		List<Transform> order = new List<Transform>();
+		foreach (KeyValuePair<GameObject, string> shown in Snapshot())
+		{
+			string was;
+			if (before.TryGetValue(shown.Key, out was) && was == shown.Value)
+				continue;
+			Transform part = shown.Key.transform;
+			while (part.parent != null && part.parent.parent != null)
+				part = part.parent;
+			GameObject common;
+			if (!parts.TryGetValue(part, out common))
+				order.Add(part);
+			parts[part] = common == null ? shown.Key : CommonParent(common, shown.Key);
+		}
 		StringBuilder sb = new StringBuilder();
-		foreach (GameObject shown in ActiveObjects())
-			if (!before.Contains(shown) && (shown.transform.parent == null || before.Contains(shown.transform.parent.gameObject)))
-				ShowTree(shown, 1, sb, false);
+		foreach (Transform part in order)
+			ShowTree(parts[part], 1, sb, false);
 		Engine.PointerUp(go);
 		return "held " + PathOf(go) + " " + seconds.ToString(CultureInfo.InvariantCulture) + "s" + (sb.Length > 0 ? "; while held:\n" + sb.ToString().TrimEnd('\n') : "");
 	}
 
-	static List<GameObject> ActiveObjects()
+	static Dictionary<GameObject, string> Snapshot()
 	{
-		List<GameObject> list = new List<GameObject>();
+		Dictionary<GameObject, string> shown = new Dictionary<GameObject, string>();
 		foreach (GameObject root in Engine.Roots.ToList())
-			foreach (GameObject go in All(root))
-				if (go.activeInHierarchy)
-					list.Add(go);
-		return list;
+			if (root.GetComponent<CanvasScaler>() != null)
+				foreach (GameObject go in All(root))
+					if (go.activeInHierarchy)
+						shown[go] = go.GetComponent<Slider>() != null ? "" : Describe(go);
+		return shown;
+	}
+
+	static GameObject CommonParent(GameObject a, GameObject b)
+	{
+		HashSet<Transform> up = new HashSet<Transform>();
+		for (Transform t = a.transform; t != null; t = t.parent)
+			up.Add(t);
+		for (Transform t = b.transform; t != null; t = t.parent)
+			if (up.Contains(t))
+				return t.gameObject;
+		return a;
 	}
 
 	static string Tap(string target)
@@ -316,6 +343,9 @@ public static class Commands
 		TextMesh mesh = go.GetComponent<TextMesh>();
 		if (mesh != null && !string.IsNullOrEmpty(mesh.text))
 			d.Append(" \"").Append(mesh.text).Append('"');
+		Image image = go.GetComponent<Image>();
+		if (image != null && image.sprite != null)
+			d.Append(" <").Append(image.sprite.name).Append('>');
 		Slider slider = go.GetComponent<Slider>();
 		if (slider != null)
 			d.Append(" [").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');

@@ -189,9 +189,9 @@ public class Hero : Unit
 			{
 				BounceBackHalf();
 			}		
-			// Counted as a kill whenever either side drops to zero, including when only the hero
-			// died.
-			RecordManager.instance.OnMonsterKilled(monster._isBoss, false, WeaponType.NoWeapon);//hero kill
+			// Counted as a kill only when the monster dropped to zero.
+			if(monster._hp <= 0)
+				RecordManager.instance.OnMonsterKilled(monster._isBoss, false, WeaponType.NoWeapon);//hero kill
 		}		
 	}
 	
