@@ -22,10 +22,12 @@ public static class Commands
 		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return null;
+		Quitting = false;
+		string cmd = words[0].ToLowerInvariant();
 		try
 		{
-			string result = Do(words[0].ToLowerInvariant(), words, line.Trim());
-			if (!Quitting && words[0] != "wait" && words[0] != "show")
+			string result = Do(cmd, words, line.Trim());
+			if (!Quitting && cmd != "wait" && cmd != "show")
 				Engine.Advance(2 * FrameTime, FrameTime);
 			return result;
 		}
@@ -45,7 +47,7 @@ public static class Commands
 				Need(w, 2);
 				float seconds = ParseFloat(w[1]);
 				Engine.Advance(seconds, FrameTime);
-				return "t=" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s";
+				return Status().TrimEnd('\n');
 			case "click":
 				Need(w, 2);
 				return Click(Find(w[1], true));
@@ -110,30 +112,63 @@ public static class Commands
 
 	public static string PathOf(GameObject go)
 	{
-		string path = go.name;
+		string path = go.name + Index(go);
 		for (Transform t = go.transform.parent; t != null; t = t.parent)
-			path = t.gameObject.name + "/" + path;
+			path = t.gameObject.name + Index(t.gameObject) + "/" + path;
 		return path;
 	}
 
-	// A full path from a root ("Canvas/MenuGroup/PlayerMenu"), or the tail of one ("PlayerMenu/Tip", "StartButton").
+	// A full path from a root ("Canvas/MenuGroup/PlayerMenu"), or the tail of one ("PlayerMenu/Tip", "StartButton");
+	// "Name[2]" is the third of the children that share that name.
 	public static GameObject Find(string path, bool activeOnly)
 	{
+		string[] pattern = path.Trim('/').Split('/');
 		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject root in Engine.Roots.ToList())
 			foreach (GameObject go in All(root))
-			{
-				string p = PathOf(go);
-				if (p == path || p.EndsWith("/" + path))
+				if (Matches(go, pattern))
 					found.Add(go);
-			}
-		GameObject hit = found.FirstOrDefault(g => g.activeInHierarchy && PathOf(g) == path)
+		GameObject hit = found.FirstOrDefault(g => g.activeInHierarchy && g.transform.root.gameObject.name == pattern[0])
 			?? found.FirstOrDefault(g => g.activeInHierarchy);
 		if (hit == null && !activeOnly)
 			hit = found.FirstOrDefault();
 		if (hit == null)
 			throw new ArgumentException("no " + (activeOnly && found.Count > 0 ? "active " : "") + "object at '" + path + "'");
 		return hit;
+	}
+
+	static bool Matches(GameObject go, string[] pattern)
+	{
+		Transform t = go.transform;
+		for (int i = pattern.Length - 1; i >= 0; i--, t = t.parent)
+		{
+			if (t == null)
+				return false;
+			string name = pattern[i];
+			int index = -1;
+			int open = name.LastIndexOf('[');
+			if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
+				name = name.Substring(0, open);
+			if (t.gameObject.name != name || (index >= 0 && SameNameIndex(t) != index))
+				return false;
+		}
+		return true;
+	}
+
+	static int SameNameIndex(Transform t)
+	{
+		if (t.parent == null)
+			return 0;
+		int index = 0;
+		for (int i = 0; i < t.parent.childCount; i++)
+		{
+			Transform c = t.parent.GetChild(i);
+			if (c == t)
+				return index;
+			if (c.gameObject.name == t.gameObject.name)
+				index++;
+		}
+		return index;
 	}
 
 	// ---- the touches ----
@@ -161,7 +196,8 @@ public static class Commands
 
 	static string Call(GameObject go, string componentName, string methodName, string[] args)
 	{
-		Component component = go.GetComponents<Component>().FirstOrDefault(c => c != null && c.GetType().Name == componentName);
+		// "GameObject" names the object itself, as a persistent call to GameObject.SetActive does
+		object component = componentName == "GameObject" ? go : go.GetComponents<Component>().FirstOrDefault(c => c != null && c.GetType().Name == componentName);
 		if (component == null)
 			throw new ArgumentException(PathOf(go) + " has no " + componentName);
 		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
@@ -258,7 +294,7 @@ public static class Commands
 				return "no live monster on floor " + InfoCenter.instance._playerInfo._currentTowerLevel;
 			go = m.gameObject;
 			Engine.Tap(go);
-			return "tapped " + PathOf(go) + (m._hp > 0 ? " hp " + m._hp + "/" + m._maxHp : " - killed");
+			return "tapped " + PathOf(go) + (m._hp > 0 ? " hp " + m._hp + "/" + m._maxHp : " - killed, gold " + InfoCenter.instance._playerInfo._money);
 		}
 		go = Find(target, true);
 		Engine.Tap(go);
@@ -299,7 +335,7 @@ public static class Commands
 	static string Status()
 	{
 		if (InfoCenter.instance == null || !InfoCenter.instance._loaded)
-			return "";
+			return "[t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s]\n";
 		PlayerInfo p = InfoCenter.instance._playerInfo;
 		string s = "[gold " + p._money + ", diamonds " + p._diamond + ", floor " + p._currentTowerLevel;
 		if (TowerManager.instance != null)
@@ -321,14 +357,27 @@ public static class Commands
 		string indent = new string(' ', depth * 2);
 		if (!go.activeSelf && !all && depth > 0)
 		{
-			sb.Append(indent).Append(go.name).Append(" (off)\n");
+			sb.Append(indent).Append(go.name).Append(Index(go)).Append(" (off)\n");
 			return;
 		}
-		sb.Append(indent).Append(go.name).Append(Describe(go)).Append(go.activeSelf ? "" : " (off)").Append('\n');
+		sb.Append(indent).Append(go.name).Append(Index(go)).Append(Describe(go)).Append(go.activeSelf ? "" : " (off)").Append('\n');
 		if (go.GetComponent<InputField>() != null)
 			return;
 		for (int i = 0; i < go.transform.childCount; i++)
 			ShowTree(go.transform.GetChild(i).gameObject, depth + 1, sb, all);
+	}
+
+	// "[i]" after a name that siblings share, as paths take it
+	static string Index(GameObject go)
+	{
+		Transform p = go.transform.parent;
+		if (p == null)
+			return "";
+		int same = 0;
+		for (int i = 0; i < p.childCount; i++)
+			if (p.GetChild(i).gameObject.name == go.name)
+				same++;
+		return same > 1 ? "[" + SameNameIndex(go.transform) + "]" : "";
 	}
 
 	static string Describe(GameObject go)
@@ -356,10 +405,12 @@ public static class Commands
 		if (toggle != null)
 			d.Append(toggle.isOn ? " [x]" : " [ ]");
 		Unit unit = go.GetComponent<Unit>();
-		if (unit != null && unit._maxHp != null)
-			d.Append(" hp ").Append(unit._hp).Append('/').Append(unit._maxHp);
-		else if (unit != null && unit._hp != null)
-			d.Append(" hp ").Append(unit._hp);
+		if (unit != null)
+		{
+			d.Append(" hp ").Append(unit._hp).Append(unit._maxHp != null && unit._maxHp > 0 ? "/" + unit._maxHp : "");
+			d.Append(" at (").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
+				.Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(')');
+		}
 		return d.ToString();
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using cn.sharesdk.unity3d;
 using static SceneKit;
 
@@ -24,6 +23,9 @@ public static class MainScene
 		ShareSDK ssdk = Obj("ShareSDK", null, typeof(ShareSDK)).GetComponent<ShareSDK>();
 
 		GameObject world = Obj("Tower");
+		GameObject towerBase = Obj("TowerBase", null, typeof(SpriteRenderer));
+		towerBase.transform.position = new Vector3(0, -1, 0);
+		Obj("Fire", towerBase, typeof(SpriteRenderer), typeof(Animator), typeof(TowerFire));
 
 		PlayerManager player = Obj("PlayerManager", null, typeof(PlayerManager)).GetComponent<PlayerManager>();
 		FeverManager fever = Obj("FeverManager", null, typeof(FeverManager)).GetComponent<FeverManager>();

@@ -16,7 +16,7 @@ public static class StartScene
 
 		GameObject canvas = UiObj("Canvas", null, typeof(CanvasScaler), typeof(GameInitializer));
 		canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
-		Text("GameTitle", canvas, "Devil Tower");
+		Text("GameTitle", canvas, "Tower");
 
 		GameInitializer init = canvas.GetComponent<GameInitializer>();
 		GameObject initTitle = Text("InitTitle", canvas, "Loading...").gameObject;

@@ -69,7 +69,7 @@ public class AchievementGet : MonoBehaviour
         AchievmentName.text = _name+"【"+(step+1).ToString()+"阶】";
         // A reward type not listed here leaves the three reward widgets as the previous banner set
         // them.
-        if(_type == RewardType.HP || _type == RewardType.DIAMOND)
+        if(_type == RewardType.HP || _type == RewardType.MONEY || _type == RewardType.DIAMOND)
         {
             _touXian.gameObject.SetActive(false);
             _count.gameObject.SetActive(true);

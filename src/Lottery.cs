@@ -23,7 +23,7 @@ public class Lottery : MonoBehaviour
         canClose = false;
         _type = BonusManager.instance.GetEggBonus(out _param);
         //金币
-        if(_type == RewardType.GOLD)
+        if(_type == RewardType.GOLD || _type == RewardType.DIAMOND)
         {
             _reward.sprite = RecordManager.instance.FindIconByRewardType(_type);
         }

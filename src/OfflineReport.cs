@@ -11,8 +11,8 @@ public class OfflineReport : MonoBehaviour {
     }
 
     public void SetContent (TimeSpan span, string money) {
-        // Days are dropped and fields are not padded, so 26h 5m 3s shows as 2:5:3.
-        _content.text = "在您离开期间，您的勇士们自动战斗了" + string.Format ("\n{0}:{1}:{2}", span.Hours, span.Minutes, span.Seconds) +
+        // Fields are not padded, so 26h 5m 3s shows as 26:5:3.
+        _content.text = "在您离开期间，您的勇士们自动战斗了" + string.Format ("\n{0}:{1}:{2}", (int)span.TotalHours, span.Minutes, span.Seconds) +
             "\n并获得了" + money + "金币";
     }
 

@@ -223,13 +223,11 @@ public class RecordManager : MonoBehaviour
             {
                 DateTime nowDateTime = DateTime.Now;
                 TimeSpan ts = nowDateTime - startDateTime;
-                _currentFeverLevel = level;
                 double totalTime = ts.TotalSeconds;
                 // Duration rounded to whole seconds, e.g. 12.6 s becomes 13.
                 int endTime = (int)Math.Round(totalTime,0);
-                // The elapsed time is credited to the new level, not the level just left, and its
-                // fever_last_time slot gets it.
-                OnFeverLastInLevel(level, endTime);
+                // The elapsed time is credited to the level just left.
+                OnFeverLastInLevel(_currentFeverLevel, endTime);
                 CheckAchievementGet(RecordType.FEEVER_LAST);
                 startDateTime = nowDateTime;
             }
@@ -684,7 +682,8 @@ public class RecordManager : MonoBehaviour
     #region for tasks
 
     /// <summary>
-    /// New day, or no task and no reward state, rolls a fresh task and resets the refresh counter.
+    /// New day, or no task and no reward state, rolls a fresh task and resets the refresh counter
+    /// and the progress.
     /// </summary>
     public void CheckTask()
     {
@@ -692,6 +691,7 @@ public class RecordManager : MonoBehaviour
         {
             RefreshTask();
             _infoShortcut._taskRefreshCount = 0;
+            _infoShortcut._currentTaskProgressCount = 0;
         }
 
         // Button is hidden once the reward flag is 1, shown otherwise.

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using BigIntegerLibrary;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Job 3: the heroes' battle clears floors, the tower grows and the camera follows; the boss floor's key
@@ -11,10 +15,10 @@ public class TowerTests : GameTest
 		return TowerManager.instance.GetLevel(number);
 	}
 
-	static void WaitFor(System.Func<bool> done, float seconds)
+	static void WaitFor(Func<bool> done, float seconds, float step = 1f)
 	{
-		for (float t = 0; t < seconds && !done(); t += 1f)
-			Wait(1f);
+		for (float t = 0; t < seconds && !done(); t += step)
+			Wait(step);
 		Assert.True(done(), "not reached in " + seconds + "s");
 	}
 
@@ -42,7 +46,7 @@ public class TowerTests : GameTest
 		Assert.Empty(Floor(3).GetAllMonsters());
 		Assert.Equal(cameraY + TowerPrefabs.NormalHeight, Camera.main.transform.position.y, 3);
 		Assert.True(Player._money > money);
-		Assert.Equal("2", Commands.Find("Canvas/HUD/TowerLevel", false).GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("2", Commands.Find("Canvas/HUD/TowerLevel", false).GetComponent<Text>().text);
 		// the cleared floor's monsters are reborn
 		WaitFor(() => Floor(1).GetAllMonsters().Count > 0, 10);
 		NoEngineErrors();
@@ -75,8 +79,101 @@ public class TowerTests : GameTest
 		Assert.Equal(3, Floor(11).GetAllMonsters().Count);
 		for (int i = 1; i <= 10; i++)
 			Assert.Empty(Floor(i).GetAllMonsters());
-		Assert.Empty(Object.FindObjectsOfType<Hero>());
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Hero>());
 		Assert.NotNull(Floor(12));
+		NoEngineErrors();
+	}
+
+	// Deep in the tower only the floors around the current one are built, and climbing drops those far below.
+	[Fact]
+	public void DeepFloorsFightRegenerateAndTrimTheTowerBelow()
+	{
+		NewGame();
+		Player._currentTowerLevel = 25;
+		Player._currentClearLevel = 24;
+		Player.Save();
+		Restart();
+		Assert.ThrowsAny<Exception>(() => Floor(5));
+		for (int i = 6; i <= 26; i++)
+			Assert.Equal(i >= 21 && i <= 25 ? 3 : 0, Floor(i).GetAllMonsters().Count);
+		// two boss floors (10, 20) and 22 normal ones lie below floor 25
+		Assert.Equal(2 * TowerPrefabs.BossHeight + 22 * TowerPrefabs.NormalHeight, Floor(25).transform.localPosition.y, 3);
+		Assert.Equal(Floor(25).transform.localPosition.y + TowerPrefabs.NormalHeight, Floor(26).transform.localPosition.y, 3);
+		Assert.Equal(1 + Floor(25).transform.localPosition.y, Camera.main.transform.position.y, 3);
+
+		// a hurt monster regains hp over time
+		Monster monster = Floor(25).GetAllMonsters()[0];
+		for (int i = 0; i < 5; i++)
+			Run("tap " + Commands.PathOf(monster.gameObject));
+		BigInteger hurt = monster._hp;
+		Wait(3.1f);
+		Assert.True(monster._hp > hurt && monster._hp < monster._maxHp);
+		Wait(30);
+		Assert.Equal(monster._maxHp, monster._hp);
+
+		// a weak hero starts on the stage's first floor, bounces off the monsters and dies
+		Player._money = new BigInteger("100000000");
+		Assert.True(HeroManager.instance.Upgrade(0, 1));
+		HashSet<Hero.Status> seen = new HashSet<Hero.Status>();
+		WaitFor(() =>
+		{
+			foreach (Hero hero in UnityEngine.Object.FindObjectsOfType<Hero>())
+			{
+				Assert.InRange(hero._currentLevel._levelNumber, 21, 25);
+				seen.Add(hero._status);
+			}
+			return seen.Contains(Hero.Status.Dead);
+		}, 40, 0.1f);
+		Assert.Contains(Hero.Status.KickBack, seen);
+		Wait(0.5f);
+		Assert.Equal(UnityEngine.Object.FindObjectsOfType<Hero>().Length.ToString(), Find<Text>("HUD/HeroCount").text);
+
+		BuyHeroes(30);
+		WaitFor(() => Player._currentTowerLevel == 26, 120);
+		Assert.ThrowsAny<Exception>(() => Floor(8));
+		Assert.Equal(3, Floor(26).GetAllMonsters().Count);
+		Assert.Empty(Floor(27).GetAllMonsters());
+		Assert.Equal(1 + Floor(26).transform.localPosition.y, Camera.main.transform.position.y, 3);
+		Restart();
+		Assert.Equal(25, Player._currentClearLevel);
+		NoEngineErrors();
+	}
+
+	// Gold boxes stand in for some monsters: five times the loot, and a bonus drawn from the BoxDrop table.
+	[Fact]
+	public void GoldBoxPaysItsLootAndABonus()
+	{
+		UnityEngine.Random.InitState(3);
+		NewGame();
+		Player._currentPlayerLevel = 10;
+		Player.Save();
+		Restart();
+		// one monster is left alone so that the floor never clears and the others keep being reborn
+		Monster keep = Floor(1).GetAllMonsters()[2];
+		int bonuses = 0;
+		for (int cycle = 0; cycle < 200 && bonuses == 0; cycle++)
+		{
+			foreach (Monster monster in Floor(1).GetAllMonsters().ToArray())
+			{
+				if (monster == keep)
+					continue;
+				bool box = monster._isGoldBox;
+				BigInteger money = Player._money, loot = monster._loot;
+				int before = Player._diamond + Player._weaponBag.Count + InfoCenter.instance._runeIfo._level.Sum();
+				Run("tap " + Commands.PathOf(monster.gameObject));
+				Assert.True(monster._hp <= 0);
+				int after = Player._diamond + Player._weaponBag.Count + InfoCenter.instance._runeIfo._level.Sum();
+				Assert.True(Player._money - money >= loot);
+				if (box)
+				{
+					Assert.Equal(BigInteger.MultipleReal(MonsterManager.instance.GetRepeatLevelMonsterLoot(1), 5), loot);
+					bonuses += after - before;
+				}
+			}
+			Wait(5);
+		}
+		Assert.True(bonuses > 0);
+		Assert.Equal(1, Player._currentTowerLevel);
 		NoEngineErrors();
 	}
 }
