@@ -51,7 +51,7 @@ public class FistLoginNameSet : MonoBehaviour
         InfoCenter.instance._playerInfo._name = _inputeText.text;
         InfoCenter.instance._playerInfo._headImageSoureString = "headDefault";
         InfoCenter.instance._playerInfo.Save();
-        
+        NetManager.instance.UpdateName(null);
         NetManager.instance.UpdatePotrait(null);
         // Destroy is deferred, so FinishiLoading still runs after this line.
         Destroy(gameObject);

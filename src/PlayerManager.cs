@@ -255,7 +255,11 @@ public class PlayerManager : MonoBehaviour
         slots[1 - current] = id;
         _infoShortcut.Save();
 
-        _playerTag.UpdateWeaponSlots();
+        // A hidden tag refreshes its slots in OnEnable; while hidden it can't see its old items.
+        if (_playerTag.isActiveAndEnabled)
+        {
+            _playerTag.UpdateWeaponSlots();
+        }
         UpdatePlayerTagContent();
         _weaponSwitcher.UpdateSlots();
     }
@@ -271,7 +275,10 @@ public class PlayerManager : MonoBehaviour
         {
             _weaponBag.UpdateItem(newId);
         }
-        _playerTag.UpdateWeaponSlot(slot);
+        if (_playerTag.isActiveAndEnabled)
+        {
+            _playerTag.UpdateWeaponSlot(slot);
+        }
         UpdatePlayerTagContent();
         _weaponSwitcher.UpdateSlots();
         FeverManager.instance.OnWeaponsChanged();

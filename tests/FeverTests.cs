@@ -7,6 +7,12 @@ using Xunit;
 // Job 7: the tap attack, energy, fever and its buffs.
 public class FeverTests : GameTest
 {
+	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.
+	public FeverTests()
+	{
+		UnityEngine.Random.InitState(7);
+	}
+
 	static FeverManager Fever
 	{
 		get { return FeverManager.instance; }

@@ -8,6 +8,12 @@ using Xunit;
 // Jobs 4 and 5: the heroes menu and the player menu, and the formulas of HeroManager, MonsterManager and PlayerManager.
 public class HeroAndPlayerTests : GameTest
 {
+	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.
+	public HeroAndPlayerTests()
+	{
+		UnityEngine.Random.InitState(7);
+	}
+
 	static string TextOf(string path)
 	{
 		return Find<Text>(path).text;
@@ -162,7 +168,7 @@ public class HeroAndPlayerTests : GameTest
 		Run("call BonusManager BonusManager GainSpecialReward WEAPON 5");
 		Run("click PlayerButton");
 		Run("click PlayerButton"); // the bag lists what was won when it opens
-		Run("click Items/WeaponItem(Clone)");
+		Commands.Find("WeaponBag/Items", true).GetComponentsInChildren<WeaponItem>().First(i => i._id == 5).GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("30", TextOf("PlayerTag/Strength"));
 		Assert.Equal(5, Find<WeaponItem>("Slot0/WeaponItem(Clone)")._id);
 		NoEngineErrors();

@@ -199,6 +199,9 @@ public class RuneAndAchievementTests : GameTest
 		rec.OnCombosAchievement(61);
 		rec.OnCombosAchievement(62);
 		Assert.Equal(3, rec.GetAchievementStep(7));
+		rec.OnMonsterKilled(true);             // a boss: 屠龙勇士 is done, the kill counters after it are not
+		Assert.Equal(1, rec.GetAchievementStep(2));
+		Assert.Equal(0, rec.GetAchievementStep(4));
 
 		WaitForNotice("点金符文已解锁");
 		Assert.Equal(1, RuneLevels[5]);

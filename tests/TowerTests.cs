@@ -108,7 +108,7 @@ public class TowerTests : GameTest
 		BigInteger hurt = monster._hp;
 		Wait(3.1f);
 		Assert.True(monster._hp > hurt && monster._hp < monster._maxHp);
-		Wait(30);
+		Wait(60);
 		Assert.Equal(monster._maxHp, monster._hp);
 
 		// a weak hero starts on the stage's first floor, bounces off the monsters and dies

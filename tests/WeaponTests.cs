@@ -6,6 +6,12 @@ using Xunit;
 // Job 6: the weapon bag, its filters and new marks, equip, unequip, switch and the long-press tooltip.
 public class WeaponTests : GameTest
 {
+	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.
+	public WeaponTests()
+	{
+		UnityEngine.Random.InitState(7);
+	}
+
 	static void Win(int id)
 	{
 		Run("call BonusManager BonusManager GainSpecialReward WEAPON " + id);
