@@ -407,7 +407,7 @@ public static class Commands
 		Unit unit = go.GetComponent<Unit>();
 		if (unit != null)
 		{
-			d.Append(" hp ").Append(unit._hp).Append(unit._maxHp != null && unit._maxHp > 0 ? "/" + unit._maxHp : "");
+			d.Append(" hp ").Append(unit._hp).Append(unit._maxHp > 0 ? "/" + unit._maxHp : "");
 			d.Append(" at (").Append(go.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)).Append(", ")
 				.Append(go.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture)).Append(')');
 		}
