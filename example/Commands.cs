@@ -188,7 +188,9 @@ public static class Commands
 		{
 			if (!toggle.interactable || !toggle.enabled)
 				return PathOf(go) + ": not interactable";
-			toggle.isOn = !toggle.isOn;
+			// As in Unity, a toggle of a group (switching off not allowed) stays on when clicked again.
+			if (!(toggle.isOn && toggle.group != null))
+				toggle.isOn = !toggle.isOn;
 			return PathOf(go) + " " + (toggle.isOn ? "on" : "off");
 		}
 		throw new ArgumentException(PathOf(go) + " has no Button or Toggle");

@@ -58,7 +58,10 @@ public class StartAndSaveTests : GameTest
 		Assert.False(string.IsNullOrEmpty(Player._UUID));
 
 		Run("click RandomButton");
-		Assert.False(string.IsNullOrEmpty(Find<InputField>("NameInput").text));
+		// the name is made of a FirstName and a LastName record, read through the ConfigCenter that GameInitializer loaded
+		string random = Find<InputField>("NameInput").text;
+		Assert.Contains(ConfigCenter.instance.GetConfigTable("FirstName").Records(), r => random.StartsWith(r.GetString("name")));
+		Assert.Contains(ConfigCenter.instance.GetConfigTable("LastName").Records(), r => random.EndsWith(r.GetString("name")));
 		Assert.True(Find<Button>("OKButton").interactable);
 		// an empty name disables OK, and nothing is saved
 		Run("type NameInput ");
