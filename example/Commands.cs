@@ -261,6 +261,10 @@ public static class Commands
 		foreach (Transform part in order)
 			ShowTree(parts[part], 1, sb, false);
 		Engine.PointerUp(go);
+		// Released over the same button, the press is also its click, as in Unity.
+		Button button = go.GetComponent<Button>();
+		if (button != null && button.interactable && go.activeInHierarchy)
+			button.onClick.Invoke();
 		return "held " + PathOf(go) + " " + seconds.ToString(CultureInfo.InvariantCulture) + "s" + (sb.Length > 0 ? "; while held:\n" + sb.ToString().TrimEnd('\n') : "");
 	}
 

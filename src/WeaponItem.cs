@@ -276,7 +276,7 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     void HideToolTip()
     {
-        _tipDisplayed = false;
+        // _tipDisplayed stays set until the next press, so the click that ends this press is ignored.
         // RectTransform may have been destroyed when it is called
         if(_weaponTip != null)
         {
