@@ -180,6 +180,9 @@ public static class Commands
 		{
 			if (!button.interactable || !button.enabled)
 				return PathOf(go) + ": not interactable";
+			// a tap: the press and the release, then the click
+			Engine.PointerDown(go);
+			Engine.PointerUp(go);
 			button.onClick.Invoke();
 			return "clicked " + PathOf(go);
 		}
