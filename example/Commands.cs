@@ -356,6 +356,8 @@ public static class Commands
 			Monster m = FirstMonster();
 			if (m != null)
 				s += ", first monster hp " + m._hp + "/" + m._maxHp;
+			foreach (LevelKey key in UnityEngine.Object.FindObjectsOfType<LevelKey>())
+				s += ", a key: tap " + PathOf(key.gameObject);
 		}
 		return s + ", t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + "s]\n";
 	}
