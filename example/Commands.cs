@@ -349,10 +349,7 @@ public static class Commands
 		string s = "[gold " + p._money + ", diamonds " + p._diamond + ", floor " + p._currentTowerLevel;
 		if (TowerManager.instance != null)
 		{
-			int heroes = 0;
-			foreach (Hero h in UnityEngine.Object.FindObjectsOfType<Hero>())
-				heroes++;
-			s += ", heroes out " + heroes;
+			s += ", heroes out " + UnityEngine.Object.FindObjectsOfType<Hero>().Length;
 			Monster m = FirstMonster();
 			if (m != null)
 				s += ", first monster hp " + m._hp + "/" + m._maxHp;

@@ -196,10 +196,7 @@ public class FeverManager : MonoBehaviour
         UpdateEffects();
 
         RecordManager.instance.OnFeverAchieveLevel(level);
-        Buff.instance.UpdateBuff();
-        HeroManager.instance.UpdateGenerateReduceCache();
-        HeroManager.instance.UpdateAllHeroesAttack();
-        HeroManager.instance.UpdateAllHeroesSpeed();
+        ApplyEffects();
     }
 
     /// <summary>
@@ -211,11 +208,19 @@ public class FeverManager : MonoBehaviour
         UpdateEffects();
         if (_feverLevel > 0)
         {
-            Buff.instance.UpdateBuff();
-            HeroManager.instance.UpdateGenerateReduceCache();
-            HeroManager.instance.UpdateAllHeroesAttack();
-            HeroManager.instance.UpdateAllHeroesSpeed();
+            ApplyEffects();
         }
+    }
+
+    /// <summary>
+    /// Shows the buffs and hands the new values to the heroes.
+    /// </summary>
+    private void ApplyEffects()
+    {
+        Buff.instance.UpdateBuff();
+        HeroManager.instance.UpdateGenerateReduceCache();
+        HeroManager.instance.UpdateAllHeroesAttack();
+        HeroManager.instance.UpdateAllHeroesSpeed();
     }
 
     /// <summary>

@@ -32,30 +32,22 @@ public class NetManager : MonoBehaviour
 
     public void UpdateName(Action<WWW> callback)
     {
-        WWWForm form = GetForm();
-        form.AddField("name", InfoCenter.instance._playerInfo._name ?? String.Empty);
-        Send(new WWW(GetUrl("update"), form), callback);
+        SendUpdate("name", InfoCenter.instance._playerInfo._name ?? String.Empty, callback);
     }
 
     public void UpdatePotrait(Action<WWW> callback)
     {
-        WWWForm form = GetForm();
-        form.AddField("portrait", InfoCenter.instance._playerInfo._headImageSoureString);
-        Send(new WWW(GetUrl("update"), form), callback);
+        SendUpdate("portrait", InfoCenter.instance._playerInfo._headImageSoureString, callback);
     }
 
     public void UpdateTitle(Action<WWW> callback)
     {
-        WWWForm form = GetForm();
-        form.AddField("title", InfoCenter.instance._playerInfo._titleId.ToString());
-        Send(new WWW(GetUrl("update"), form), callback);
+        SendUpdate("title", InfoCenter.instance._playerInfo._titleId.ToString(), callback);
     }
 
     public void UpdateClearLevel(Action<WWW> callback)
     {
-        WWWForm form = GetForm();
-        form.AddField("clear_level", InfoCenter.instance._playerInfo._currentClearLevel.ToString());
-        Send(new WWW(GetUrl("update"), form), callback);
+        SendUpdate("clear_level", InfoCenter.instance._playerInfo._currentClearLevel.ToString(), callback);
     }
 
     /// <summary>
@@ -71,6 +63,13 @@ public class NetManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("uuid", InfoCenter.instance._playerInfo._UUID);
         return form;
+    }
+
+    private void SendUpdate(string field, string value, Action<WWW> callback)
+    {
+        WWWForm form = GetForm();
+        form.AddField(field, value);
+        Send(new WWW(GetUrl("update"), form), callback);
     }
 
     private string GetUrl(string path)
