@@ -73,11 +73,17 @@ public class FeverManager : MonoBehaviour
             return;
         }
 
-        monster.TakeNormalDamange(PlayerManager.instance.GetWeaponDamage());
-        if (monster._hp <= 0)
+        // The weapon hits the tapped monster and, up to its target count, the other monsters of the floor.
+        ConfigRecord weapon = ConfigCenter.instance.GetConfigTable("Weapon").GetRecord(PlayerManager.instance.GetCurrentWeaponId());
+        List<Monster> targets = monster._standPoint.GetComponentInParent<Level>().GetAllMonsters().FindAll(m => m != monster);
+        targets.Insert(0, monster);
+        for (int i = 0; i < Math.Min(targets.Count, weapon.GetInteger("target_count")); i++)
         {
-            ConfigRecord weapon = ConfigCenter.instance.GetConfigTable("Weapon").GetRecord(PlayerManager.instance.GetCurrentWeaponId());
-            RecordManager.instance.OnMonsterKilled(monster._isBoss, true, (WeaponType)weapon.GetInteger("type"));
+            targets[i].TakeNormalDamange(PlayerManager.instance.GetWeaponDamage());
+            if (targets[i]._hp <= 0)
+            {
+                RecordManager.instance.OnMonsterKilled(targets[i]._isBoss, true, (WeaponType)weapon.GetInteger("type"));
+            }
         }
 
         _infoShortcut._energy -= cost;

@@ -150,8 +150,8 @@ public class TitleSetting : MonoBehaviour
         System.Random r = new System.Random();
         int firstCount =(int) ConfigCenter.instance.GetCommonConfig("first_name_count");
         int lastCount = (int)ConfigCenter.instance.GetCommonConfig("last_name_count");
-        int firstIndex = r.Next(0, firstCount - 1);
-        int lastIndex = r.Next(0,lastCount - 1);
+        int firstIndex = r.Next(0, firstCount);
+        int lastIndex = r.Next(0,lastCount);
         var firstRecord = ConfigCenter.instance.GetConfigTable("FirstName").GetRecord(firstIndex);
         var lastRecord = ConfigCenter.instance.GetConfigTable("LastName").GetRecord(lastIndex);
         var firstString = firstRecord.GetString("name");

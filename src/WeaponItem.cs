@@ -77,9 +77,9 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     
 	void Start ()
     {
-        // The tooltip is one shared object found by scene path. If the hierarchy is renamed, this
-        // returns null and ShowToolTip silently does nothing.
-        _weaponTip = GameObject.Find("Canvas/MenuGroup/PlayerMenu/Tip");
+        // The tooltip is one shared object found by scene path; Transform.Find finds it also while
+        // it is hidden.
+        _weaponTip = GameObject.Find("Canvas/MenuGroup/PlayerMenu").transform.Find("Tip").gameObject;
         // GetDisplayMessage clears and refills this list, so it must exist before the first long
         // press.
         _attributes = new List<string>();

@@ -87,6 +87,33 @@ public class FeverTests : GameTest
 		NoEngineErrors();
 	}
 
+	// How many monsters of the current floor one tap hurts.
+	static int HurtByATap()
+	{
+		Monster[] monsters = TowerManager.instance.GetLevel(1).GetAllMonsters().ToArray();
+		BigInteger[] hp = monsters.Select(m => m._hp).ToArray();
+		Taps(1);
+		return Enumerable.Range(0, monsters.Length).Count(i => monsters[i]._hp < hp[i]);
+	}
+
+	[Fact]
+	public void ATapHitsAsManyMonstersAsTheWeaponsTargetCount()
+	{
+		NewGame();
+		Assert.Equal(3, TowerManager.instance.GetLevel(1).GetAllMonsters().Count);
+		Assert.Equal(1, HurtByATap()); // the bare hand: one target
+		Equip(11); // two targets
+		Assert.Equal(2, HurtByATap());
+
+		// Every monster the tap kills counts as a tap kill.
+		int touchKills = InfoCenter.instance._achievementInfo._monster_dead_count[2];
+		foreach (Monster monster in TowerManager.instance.GetLevel(1).GetAllMonsters())
+			monster._hp = new BigInteger(1);
+		Taps(1);
+		Assert.Equal(touchKills + 2, InfoCenter.instance._achievementInfo._monster_dead_count[2]);
+		Assert.Single(TowerManager.instance.GetLevel(1).GetAllMonsters());
+	}
+
 	[Fact]
 	public void TirednessFollowsTheEnergy()
 	{

@@ -108,6 +108,11 @@ public class WeaponTests : GameTest
 		Assert.Empty(Player._weaponNew);
 		Run("click PlayerButton");
 		Assert.All(Shown(), i => Assert.False(Marked(i, "New")));
+
+		// The slot item, made after the tip was hidden (the short press above equipped the weapon),
+		// finds the tip too, and the release that hides it does not unequip.
+		Assert.Contains("木棒", Run("hold Slot0/WeaponItem(Clone) 1"));
+		Assert.Equal(new[] { 1, 0 }, Slots);
 		NoEngineErrors();
 	}
 
