@@ -187,6 +187,7 @@ public class Buff : MonoBehaviour
       strenthBuff.SetImage(strengthBuffIconStrings[level]);
       strenthBuff.SetLable(String.Empty);
       strenthBuff.transform.SetParent(_buffList.transform, false);
+      _strenthBuff.SetActive(true);
     }
     else {
       _strenthBuff.SetActive(true);

@@ -54,7 +54,7 @@ public class DESTool {
         outFileName = inFileName + ".decry";
       }
 
-      FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
+      using FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
       mydes.IV = GetLegalIV();
       mydes.Key = GetLegalKey();
       ICryptoTransform cryptoTransform = mydes.CreateDecryptor();
@@ -119,7 +119,7 @@ public class DESTool {
         outFileName = inFileName + ".enc";
       }
 
-      FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
+      using FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
 
       mydes.IV = GetLegalIV();
       mydes.Key = GetLegalKey();
@@ -183,7 +183,7 @@ public class DESTool {
     m_iv = iv;
     try
     {
-      FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
+      using FileStream fileStream = new FileStream(outFileName, FileMode.Create, FileAccess.Write);
 
       mydes.IV = GetLegalIV();
       mydes.Key = GetLegalKey();

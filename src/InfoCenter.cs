@@ -97,6 +97,7 @@ public class InfoCenter : MonoBehaviour
     _playerInfo.Save();
     _heroInfo.Save();
     _achievementInfo.Save();
+    _runeIfo.Save();
   }
 
   public void Save(InfoBase info)

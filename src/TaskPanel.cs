@@ -31,6 +31,8 @@ public class TaskPanel : MonoBehaviour
 
     void OnEnable()
     {
+        // The task may have changed since the panel was last shown.
+        task = ConfigCenter.instance.GetConfigTable("Task").GetRecord(InfoCenter.instance._playerInfo._currentTaskId);
         LoadContent();
     }
 
@@ -104,8 +106,8 @@ public class TaskPanel : MonoBehaviour
 
         RecordManager.instance.CheckTask();
 
-        // The task field still holds the claimed record, since only Awake and the refresh handler
-        // replace it, so the reward granted matches the one shown.
+        // The task field still holds the claimed record, since only opening the panel and the refresh
+        // handler replace it, so the reward granted matches the one shown.
         RewardType rewardType = (RewardType)task.GetInteger("reward_type");
         int rewardCount = task.GetInteger("reward_count");
 
@@ -126,8 +128,8 @@ public class TaskPanel : MonoBehaviour
         InfoCenter.instance._playerInfo._taskRefreshCount++;
         InfoCenter.instance._playerInfo._currentTaskProgressCount = 0;
         InfoCenter.instance._playerInfo.Save();
-        // Awake cached the record once; reading it again picks up whatever _currentTaskId holds
-        // after RefreshTask.
+        // The record was read when the panel opened; reading it again picks up whatever
+        // _currentTaskId holds after RefreshTask.
         task = ConfigCenter.instance.GetConfigTable("Task").GetRecord(InfoCenter.instance._playerInfo._currentTaskId);
 
         LoadContent();

@@ -72,11 +72,14 @@ public class WeaponTip : MonoBehaviour
             // must carry a LayoutElement.
             _descriptionHeight += go.GetComponent<LayoutElement>().minHeight;
         }
-        // The fever title is set only when there are attributes. Otherwise it keeps whatever text
-        // it had before.
+        // The fever title is shown only when there are attributes.
         if(descriptions.Count > 0)
         {
             _feverTitle.text = "【Fever特效】";
+        }
+        else
+        {
+            _feverTitle.text = string.Empty;
         }
         _funnyDescrition.GetComponent<Text>().text = funnyDescription;
         _icon.sprite = iconSprite;

@@ -82,6 +82,9 @@ public class StartAndSaveTests : GameTest
 		Assert.True(InfoCenter.instance != null && ConfigCenter.instance != null && NetManager.instance != null);
 		Assert.Equal(3, TowerManager.instance.GetLevel(1).GetAllMonsters().Count);
 		NoEngineErrors();
+		// quitting saves every info, the runes too
+		Engine.Quit();
+		Assert.StartsWith("{", SaveText("RuneInfo"));
 	}
 
 	[Fact]

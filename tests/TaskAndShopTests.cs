@@ -114,6 +114,18 @@ public class TaskAndShopTests : GameTest
 		Run("click TaskButton");
 		Assert.StartsWith("0/", TextOf("TaskPanel/Value"));
 		Assert.False(Refused("click RefreshButton"));
+
+		// a task rolled while the game runs is the one the panel shows when it opens again
+		Run("click TaskPanel/CloseButton");
+		int shown = Player._currentTaskId;
+		while (Player._currentTaskId == shown)
+		{
+			Player._leftTime = DateTime.Now.AddDays(-1);
+			RecordManager.instance.CheckTask();
+		}
+		ConfigRecord task = ConfigCenter.instance.GetConfigTable("Task").GetRecord(Player._currentTaskId);
+		Run("click TaskButton");
+		Assert.Equal(string.Format(task.GetString("description"), task.GetInteger("requires")), TextOf("TaskPanel/Description"));
 	}
 
 	[Fact]
