@@ -53,6 +53,18 @@ public class TowerTests : GameTest
 	}
 
 	[Fact]
+	public void HeroesThatFallToMonstersTheyCannotKillCountNoKill()
+	{
+		NewGame();
+		foreach (Monster monster in Floor(1).GetAllMonsters())
+			monster._hp = new BigInteger("1000000000");
+		BuyHeroes(1);
+		WaitFor(() => UnityEngine.Object.FindObjectsOfType<Hero>().Length < InfoCenter.instance._achievementInfo._hero_creat_count, 60);
+		Assert.Equal(0, InfoCenter.instance._achievementInfo._monster_dead_count[0]);
+		NoEngineErrors();
+	}
+
+	[Fact]
 	public void BossKeyUnlocksTheNextStage()
 	{
 		NewGame();
