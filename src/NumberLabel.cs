@@ -22,7 +22,7 @@ public class NumberLabel : MonoBehaviour
 	void OnEnable()
 	{
 		// Points forward along +z, so the text faces the same way whatever rotation it had.
-		transform.LookAt(transform.position + new Vector3(0f, 0f, 1f));
+		transform.LookAt(transform.position + Vector3.forward);
 	}
 
     public void SetGoldText(string text)

@@ -144,7 +144,7 @@ public class RecordManager : MonoBehaviour
         InfoCenter.instance._achievementInfo._monster_dead_count[0]++;
         if (isKilledByTouch)
         {
-            InfoCenter.instance._achievementInfo._monster_dead_count[2]++;
+            InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillByClick]++;
             DoKillTask(KillMonsterType.KillByClick);
         }
         else
@@ -153,7 +153,7 @@ public class RecordManager : MonoBehaviour
         }
         if (isBoss)
         {
-            InfoCenter.instance._achievementInfo._monster_dead_count[1]++;
+            InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillBoss]++;
             DoKillTask(KillMonsterType.KillBoss);
         }
         // A touch kill with no weapon counts in both slot 2 and slot 5.
@@ -280,8 +280,8 @@ public class RecordManager : MonoBehaviour
         DoColectWeaponTask(type);
         InfoCenter.instance._achievementInfo._weapon_count_type[(int)type]++;
         InfoCenter.instance._achievementInfo._weapon_count_class[(int)wClass]++;
-        // Slot 5 is the running total of weapons of any type.
-        InfoCenter.instance._achievementInfo._weapon_count_type[5]++;
+        // The All slot is the running total of weapons of any type.
+        InfoCenter.instance._achievementInfo._weapon_count_type[(int)WeaponType.All]++;
         InfoCenter.instance._achievementInfo.Save();
         CheckAchievementGet(RecordType.WEAPON_TYPE);
         CheckAchievementGet(RecordType.WEAPON_CLASS);

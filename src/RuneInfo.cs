@@ -7,7 +7,7 @@ public class RuneInfo : InfoBase
 
   public RuneInfo()
   {
-    for (int i = 0; i < 12; i++)
+    for (int i = 0; i < _level.Length; i++)
     {
       _level[i] = 0;
     }

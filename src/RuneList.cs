@@ -71,7 +71,7 @@ public class RuneList : MonoBehaviour
         {
             // Scale is reset because instantiated items detached with DetachChildren may carry a
             // non-unit scale.
-            item.transform.localScale = new Vector3(1, 1, 1);
+            item.transform.localScale = Vector3.one;
             item.transform.SetParent(transform, false);
         }
     }

@@ -131,9 +131,9 @@ public class RuneManager : MonoBehaviour
             float value = initValue + addPerLevel * (level - 1);
             // Fields 4 and 7 are shown with a curve capped below 60% and 90%; e.g. value 1 shows
             // 30.00 for field 4.
-            if (_runeDic[id].GetInteger("field") == 4)
+            if (_runeDic[id].GetInteger("field") == (int)EffectField.HeroPeriodIncrease)
                 value = 0.6f * value / (1.0f + value);
-            if (_runeDic[id].GetInteger("field") == 7)
+            if (_runeDic[id].GetInteger("field") == (int)EffectField.EnergyCostIncrease)
                 value = 0.9f * value / (1.0f + value);
             value *= 100.0f;
             description = string.Format(_runeDic[id].GetString("description"), value.ToString("#0.00"));

@@ -58,7 +58,7 @@ public class ShopItemEgg : MonoBehaviour
     {
         _diamondCount = (int)ConfigCenter.instance.GetCommonConfig("lottery_need_diamond");
         _cost.text = _diamondCount.ToString();
-        _frame.sprite = ResourceLoader.instance.GetWeaponFrame(5);
+        _frame.sprite = ResourceLoader.instance.GetWeaponFrame((int)WeaponClass.Myth);
 
         CheckAffordable();
     }

@@ -46,7 +46,7 @@ public class ShopItemGold : MonoBehaviour
         _diamondCount = count;
         _addGold = BigInteger.MultipleReal(TowerManager.instance.GetTopLevelLoot(), mult);
         string text = StringConst.purchers + NumberPrinter.GetNumberDisplay(_addGold) + StringConst.gold;
-        _frame.sprite = ResourceLoader.instance.GetWeaponFrame(5);
+        _frame.sprite = ResourceLoader.instance.GetWeaponFrame((int)WeaponClass.Myth);
         _needDiamond.text = _diamondCount.ToString();
         _title.text = text;
 

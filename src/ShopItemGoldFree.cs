@@ -23,7 +23,7 @@ public class ShopItemGoldFree : MonoBehaviour
         float mult = (float)ConfigCenter.instance.GetCommonConfig("free_gold_magnification");
         _addGold = BigInteger.MultipleReal(TowerManager.instance.GetTopLevelLoot(), mult);
         string text = StringConst.get + NumberPrinter.GetNumberDisplay(_addGold) + StringConst.gold;
-        _frame.sprite = ResourceLoader.instance.GetWeaponFrame(5);
+        _frame.sprite = ResourceLoader.instance.GetWeaponFrame((int)WeaponClass.Myth);
         _title.text = text;
 
         if (Advertisement.IsReady())

@@ -380,23 +380,23 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     // 获得武器品质
     public string GetWeaponClass(int classType)  
     {
-        if  (classType == 1) 
+        if  (classType == (int)WeaponClass.Normal) 
         {
             return "普通";
         } 
-        else if (classType == 2) 
+        else if (classType == (int)WeaponClass.Fine) 
         {
             return "精良";
         } 
-        else if (classType == 3) 
+        else if (classType == (int)WeaponClass.Rare) 
         {
             return "罕见";
         } 
-        else if (classType == 4) 
+        else if (classType == (int)WeaponClass.Epic) 
         {
             return "稀有";
         } 
-        else if (classType == 5) 
+        else if (classType == (int)WeaponClass.Myth) 
         {
             return "神话";
         }

@@ -55,12 +55,12 @@ public class FeverTests : GameTest
 	{
 		NewGame();
 		Equip(4); // fever level 1: gold +20%, monsters reborn 20% sooner
-		int touchKills = InfoCenter.instance._achievementInfo._monster_dead_count[2];
+		int touchKills = InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillByClick];
 		for (int i = 0; i < 100 && Fever.GetFeverLevel() < 1; i++)
 			Run("tap monster");
 		Assert.Equal(1, Fever.GetFeverLevel());
 		Taps(10); // well into level 1, so that it lasts the checks below
-		Assert.True(InfoCenter.instance._achievementInfo._monster_dead_count[2] > touchKills);
+		Assert.True(InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillByClick] > touchKills);
 		Assert.True(IsOn("HUD/Combo"));
 		Assert.True(int.Parse(Find<Text>("Combo/Number").text) > 20);
 		Assert.True(InfoCenter.instance._achievementInfo._combos_max > 20);
@@ -106,11 +106,11 @@ public class FeverTests : GameTest
 		Assert.Equal(2, HurtByATap());
 
 		// Every monster the tap kills counts as a tap kill.
-		int touchKills = InfoCenter.instance._achievementInfo._monster_dead_count[2];
+		int touchKills = InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillByClick];
 		foreach (Monster monster in TowerManager.instance.GetLevel(1).GetAllMonsters())
 			monster._hp = new BigInteger(1);
 		Taps(1);
-		Assert.Equal(touchKills + 2, InfoCenter.instance._achievementInfo._monster_dead_count[2]);
+		Assert.Equal(touchKills + 2, InfoCenter.instance._achievementInfo._monster_dead_count[(int)KillMonsterType.KillByClick]);
 		Assert.Single(TowerManager.instance.GetLevel(1).GetAllMonsters());
 	}
 

@@ -155,7 +155,7 @@ public class RuneAndAchievementTests : GameTest
 		for (int i = 0; i < 5; i++)
 			KillOneByTaps();
 		Assert.Equal(5, Records._monster_dead_count[0]);
-		Assert.Equal(5, Records._monster_dead_count[2]);
+		Assert.Equal(5, Records._monster_dead_count[(int)KillMonsterType.KillByClick]);
 		Assert.Equal(5, Records._monster_dead_count[5]);
 		WaitForBanner("指尖风暴【1阶】");
 		Assert.Equal("50", TextOf("AchievementGet/Count"));
@@ -255,7 +255,7 @@ public class RuneAndAchievementTests : GameTest
 		bonus.GainSpecialReward(RewardType.TITLE, 4);
 		Assert.Single(Player._weaponBag, 3);
 		Assert.Single(Player._weaponNew, 3);
-		Assert.Equal(1, Records._weapon_count_type[5]);
+		Assert.Equal(1, Records._weapon_count_type[(int)WeaponType.All]);
 		Assert.Equal(1, Records._weapon_count_class[(int)WeaponClass.Rare]);
 		Assert.True(IsOn("PlayerButton/Hint"));
 		Assert.Equal(1, Records._titles[4]);
