@@ -19,8 +19,8 @@ public class AchievementList : MonoBehaviour
         for (int i = 0; i < achievementCount; i++)
         {
             GameObject item = GameObject.Instantiate<GameObject>(_achievementItemPrefab.gameObject);
-            AchievementItem achievmentItems = item.GetComponent<AchievementItem>();
-            achievmentItems._id = i;
+            AchievementItem achievementItem = item.GetComponent<AchievementItem>();
+            achievementItem._id = i;
             // Passing false keeps the prefab's local layout instead of its world position.
             item.transform.SetParent(this.transform, false);
         }

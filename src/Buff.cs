@@ -98,64 +98,64 @@ public class Buff : MonoBehaviour
     }
     for (int i = 0; i < buffs.Count; i++)
     {
-      EffectField param = (EffectField)(buffs[i][0]);
+      EffectField field = (EffectField)(buffs[i][0]);
       GameObject obj = Instantiate(_itemPrefab.gameObject);
       BuffItem item = obj.GetComponent<BuffItem>();
-      if (param == EffectField.HeroAttackIncrease)
+      if (field == EffectField.HeroAttackIncrease)
       {
         item.SetImage("buff_heropowerup_icon");
         buffString = "战鼓:随从攻击力提升";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.HeroSpeedIncrease)
+      else if (field == EffectField.HeroSpeedIncrease)
       {
         item.SetImage("buff_herospeedup_icon");
         buffString = "冲锋:随从移动速度提升";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.HeroPeriodIncrease)
+      else if (field == EffectField.HeroPeriodIncrease)
       {
         item.SetImage("buff_heronumberup_icon");
         buffString = "号角:随从生成速度提升";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.HeroHpIncrease)
+      else if (field == EffectField.HeroHpIncrease)
       {
         item.SetImage("buff_herodefendup_icon");
         buffString = "坚韧:随从血量增加";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.PlayerAttackIncrease)
+      else if (field == EffectField.PlayerAttackIncrease)
       {
         item.SetImage("buff_powerup_icon");
         buffString = "英勇:主角攻击提升";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.MonsterPeriodIncrease)
+      else if (field == EffectField.MonsterPeriodIncrease)
       {
         item.SetImage("buff_devilborn_icon");
         buffString = "挑衅:敌人生成速度增加";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.MonsterAttackIncrease)
+      else if (field == EffectField.MonsterAttackIncrease)
       {
         item.SetImage("buff_devilpowerdown_icon");
         buffString = "虚弱:敌人攻击力降低";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.CollectGoldIncrease)
+      else if (field == EffectField.CollectGoldIncrease)
       {
         item.SetImage("buff_goldup_icon");
         buffString = "点金:金币收集增加";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.EnergyCostIncrease)
+      else if (field == EffectField.EnergyCostIncrease)
       {
         item.SetImage("buff_helthup_icon");
         buffString = "耐久:体力消耗减少";
         buffString += buffs[i][1].ToString() + "%";
       }
-      else if (param == EffectField.FeverIncrease)
+      else if (field == EffectField.FeverIncrease)
       {
         item.SetImage("buff_angryup_icon");
         buffString = "狂暴:获得能量的速度增加";

@@ -31,33 +31,33 @@ public static class DataStoreProcessor
 
     using (StreamReader sr = File.OpenText(path))
     {
-      string temp = sr.ReadToEnd();
-      if (string.IsNullOrEmpty(temp))
+      string content = sr.ReadToEnd();
+      if (string.IsNullOrEmpty(content))
         return default(T);
       if (isEncrypt)
       {
-        return JsonMapper.ToObject<T>(DESTool.Decrypt(temp));
+        return JsonMapper.ToObject<T>(DESTool.Decrypt(content));
       }
       else
       {
-        return JsonMapper.ToObject<T>(temp);
+        return JsonMapper.ToObject<T>(content);
       }
     }
   }
-  public static T LoadFormString<T>(String JasonString, bool isEncrypt = true)
+  public static T LoadFormString<T>(String jsonString, bool isEncrypt = true)
   {
-    if (string.IsNullOrEmpty(JasonString))
+    if (string.IsNullOrEmpty(jsonString))
       return default(T);
 
     try
     {
       if (isEncrypt)
       {
-        return JsonMapper.ToObject<T>(DESTool.Decrypt(JasonString));
+        return JsonMapper.ToObject<T>(DESTool.Decrypt(jsonString));
       }
       else
       {
-        return JsonMapper.ToObject<T>(JasonString);
+        return JsonMapper.ToObject<T>(jsonString);
       }
     }
     catch

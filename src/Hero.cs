@@ -136,19 +136,18 @@ public class Hero : Unit
 			return;		
 		
 		
-		Vector3 vector1 = _currentLevel._exitPoint.transform.position - transform.position;
+		Vector3 toExit = _currentLevel._exitPoint.transform.position - transform.position;
 		// A dot product of zero or less means the hero has reached or passed the exit along the
 		// level's forward axis, so overshoot in one step still counts.
-		float dot1 = Vector3.Dot(vector1, _currentLevel._forwardDirection);
-		if(dot1 <= 0)
+		float distanceAhead = Vector3.Dot(toExit, _currentLevel._forwardDirection);
+		if(distanceAhead <= 0)
 		{
 			_status = Status.Enter;
 			EnterDoor();
 		}else
 		{
 		
-			Vector3 vector2 = _direction * _speed * Time.deltaTime;
-			transform.position += vector2; 
+			transform.position += _direction * _speed * Time.deltaTime;
 			
 			SearchEnemy();
 		}		

@@ -62,7 +62,7 @@ public class HeroListItem : MonoBehaviour {
     }
 
     private void LoadInfo () {
-        ConfigRecord _hero = ConfigCenter.instance.GetConfigTable ("Hero").GetRecord (__id);
+        ConfigRecord heroConfig = ConfigCenter.instance.GetConfigTable ("Hero").GetRecord (__id);
         // An unowned hero shows stats for level + 1, while the label and upgrade cost still use
         // the stored level.
         int level = _infoCache._level;
@@ -70,14 +70,14 @@ public class HeroListItem : MonoBehaviour {
             level++;
         }
 
-        _name.text = _hero.GetString ("name");
+        _name.text = heroConfig.GetString ("name");
         _level.text = "LV " + _infoCache._level.ToString ();
-        _hp.text = NumberPrinter.GetNumberDisplay (HeroManager.instance.GetHp (_hero, level));
-        _attack.text = NumberPrinter.GetNumberDisplay (HeroManager.instance.GetAttack (_hero, level));
-        _speed.text = (_hero.GetDouble ("speed") * 100).ToString ("0.");
-        _portrait.sprite = ResourceLoader.instance.GetHeroHeadIcon (_hero.GetString ("head_image"));
+        _hp.text = NumberPrinter.GetNumberDisplay (HeroManager.instance.GetHp (heroConfig, level));
+        _attack.text = NumberPrinter.GetNumberDisplay (HeroManager.instance.GetAttack (heroConfig, level));
+        _speed.text = (heroConfig.GetDouble ("speed") * 100).ToString ("0.");
+        _portrait.sprite = ResourceLoader.instance.GetHeroHeadIcon (heroConfig.GetString ("head_image"));
 
-        _upgradeCostCache = (HeroManager.instance.GetUpgradeCost (_hero, _infoCache._level));
+        _upgradeCostCache = (HeroManager.instance.GetUpgradeCost (heroConfig, _infoCache._level));
         _upgradeCost.text = NumberPrinter.GetNumberDisplay (_upgradeCostCache);
         LoadUpgradeButtons ();
         CheckAffordable ();

@@ -69,8 +69,8 @@ public class Monster : Unit
 			_hp += BigInteger.MultipleReal(_maxHp, (float)ConfigCenter.instance.GetCommonConfig("monster_increase_blood_percantage") / 100);
 			if(_hp > _maxHp)
 				_hp = _maxHp;
-			BigInteger produce = _hp * MULTIPLE / _maxHp;
-			float value = float.Parse(produce.ToString()) / MULTIPLE;
+			BigInteger scaledRatio = _hp * MULTIPLE / _maxHp;
+			float value = float.Parse(scaledRatio.ToString()) / MULTIPLE;
 			_monitor.UpdateHpBar(value);
 			_timeNeedAddBlood = 0;
 		}
@@ -89,8 +89,8 @@ public class Monster : Unit
 		if(_hp > 0)
 		{
 			iTween.ShakePosition(_renderer.gameObject, iTween.Hash("x", 0.1f, "time", 0.1f));
-			BigInteger produce = _hp * MULTIPLE / _maxHp;
-			float value = float.Parse(produce.ToString()) / MULTIPLE;
+			BigInteger scaledRatio = _hp * MULTIPLE / _maxHp;
+			float value = float.Parse(scaledRatio.ToString()) / MULTIPLE;
 			_monitor.UpdateHpBar(value);
 		}
 		

@@ -108,10 +108,9 @@ public class MonsterManager : GameObjectPool
             // l is the level counted from the start of its section.
             l = level - _formulaRefList[section];
         }
-        float ls = l;
-        float lss = Mathf.Pow(ls, _formulaParamA);
+        float levelPow = Mathf.Pow(l, _formulaParamA);
        // The cast to int truncates the fraction.
-       return (int)(a * lss / (b + lss));
+       return (int)(a * levelPow / (b + levelPow));
     }
 
     //x / (k + x)
@@ -123,23 +122,23 @@ public class MonsterManager : GameObjectPool
 
     BigInteger GetFormulaValue(int level,int a,int b)
     {
-        // Computed first because it also serves as the section index for GetFormulaValueA, before
-        // aa is reused below.
-        int aa = GetFormulaValueB(level);
-        int bb = GetFormulaValueA(level, a,b, aa);
-        // aa becomes the number of zeros appended to bb, so the result is bb * 10^(aa*B - 2).
-        // Example: bb=123, aa=3, B=2 gives 4 zeros, 1230000.
-        aa = (aa * _formulaParamB) - 2;
+        // Computed first because it is the section index for GetFormulaValueA, before it is reused
+        // below.
+        int section = GetFormulaValueB(level);
+        int fund = GetFormulaValueA(level, a,b, section);
+        // section becomes the number of zeros appended to fund, so the result is
+        // fund * 10^(section*B - 2). Example: fund=123, section=3, B=2 gives 4 zeros, 1230000.
+        section = (section * _formulaParamB) - 2;
 
-        if (aa > 0)
+        if (section > 0)
         {
-            // D-format of 0 yields aa zeros, e.g. "{0:D4}" gives "0000".
-            string format = "{0:D" + aa+ "}";
-            return new BigInteger(bb + string.Format(format,0));
+            // D-format of 0 yields section zeros, e.g. "{0:D4}" gives "0000".
+            string format = "{0:D" + section+ "}";
+            return new BigInteger(fund + string.Format(format,0));
         }
         else
         {
-            return bb;
+            return fund;
         }
     }
 

@@ -33,10 +33,10 @@ public class RankList : MonoBehaviour
         NetManager.instance.GetRank(UpdateList);
     }
 
-    public void UpdateList(WWW sent)
+    public void UpdateList(WWW www)
     {
        // An empty response keeps the previous list on screen.
-       if( string.IsNullOrEmpty(sent.text))
+       if( string.IsNullOrEmpty(www.text))
         {
             return;
         }
@@ -49,7 +49,7 @@ public class RankList : MonoBehaviour
 
         _preRank = 0;
         //添加
-        JsonData data = JsonMapper.ToObject(sent.text);
+        JsonData data = JsonMapper.ToObject(www.text);
         //遍历显示JsonData 
         for (int i = 0;i < data.Count; i++)
         {
@@ -65,8 +65,8 @@ public class RankList : MonoBehaviour
             // inserted, whatever the size of the gap. This relies on rows arriving in rank order.
             if(rank - 1 > _preRank)
             {
-                GameObject go1 = GameObject.Instantiate(_memptyPrefab.gameObject);
-                go1.transform.SetParent(transform, false);
+                GameObject emptyRow = GameObject.Instantiate(_memptyPrefab.gameObject);
+                emptyRow.transform.SetParent(transform, false);
             }
             _preRank = rank;
             string name = (string)data[i]["name"];

@@ -58,11 +58,11 @@ public class RecordManager : MonoBehaviour
     private AcquireNodification _aquireScript;
 
     /// <summary>
-    /// Starts equal to _updateTimer so the first Update saves at once, then saves roughly once per
+    /// Starts equal to _saveInterval so the first Update saves at once, then saves roughly once per
     /// second.
     /// </summary>
-    private float _lastUpdateInfoTime = 1.0f;
-    private float _updateTimer = 1.0f;
+    private float _timeSinceLastSave = 1.0f;
+    private float _saveInterval = 1.0f;
 
     void Awake()
     {
@@ -112,12 +112,12 @@ public class RecordManager : MonoBehaviour
     /// </summary>
     void Update()
     {
-        _lastUpdateInfoTime += Time.deltaTime;
-        if (_lastUpdateInfoTime >= _updateTimer)
+        _timeSinceLastSave += Time.deltaTime;
+        if (_timeSinceLastSave >= _saveInterval)
         {
             InfoCenter.instance._achievementInfo.Save();
             _infoShortcut.Save();
-            _lastUpdateInfoTime = 0.0f;
+            _timeSinceLastSave = 0.0f;
         }
     }
 
@@ -225,9 +225,9 @@ public class RecordManager : MonoBehaviour
                 TimeSpan ts = nowDateTime - startDateTime;
                 double totalTime = ts.TotalSeconds;
                 // Duration rounded to whole seconds, e.g. 12.6 s becomes 13.
-                int endTime = (int)Math.Round(totalTime,0);
+                int elapsedSeconds = (int)Math.Round(totalTime,0);
                 // The elapsed time is credited to the level just left.
-                OnFeverLastInLevel(_currentFeverLevel, endTime);
+                OnFeverLastInLevel(_currentFeverLevel, elapsedSeconds);
                 CheckAchievementGet(RecordType.FEEVER_LAST);
                 startDateTime = nowDateTime;
             }
@@ -310,9 +310,9 @@ public class RecordManager : MonoBehaviour
         {
             int id = bindedRecord.GetInteger("id");
             int currentStep = achievementInfo._steps[id];
-            int achievementCount = bindedRecord.GetInteger("require_sum");
+            int stageCount = bindedRecord.GetInteger("require_sum");
             // Achievements already at require_sum stages are complete and skipped.
-            if (currentStep >= achievementCount)
+            if (currentStep >= stageCount)
             {
                 continue;
             }

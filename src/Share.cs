@@ -57,10 +57,10 @@ public class Share : MonoBehaviour
         {
             TimeSpan time = InfoCenter.instance._playerInfo._nextShareTime - DateTime.Now;
             string str = time.Hours + ":" + time.Minutes + ":" + time.Seconds;
-            string strLanguage = StringConst.shareWarning + str;
+            string message = StringConst.shareWarning + str;
             GameObject go = Instantiate(_shareWarning.gameObject);
             ShareWaring win = go.GetComponent<ShareWaring>();
-            win.SetText(strLanguage);
+            win.SetText(message);
             go.transform.SetParent(_root.transform, false);
 
             _title.text = StringConst.shareHint;

@@ -58,8 +58,8 @@ public class ShareResult : MonoBehaviour
 		} else {
 			TimeSpan timeSpan = InfoCenter.instance._playerInfo._nextShareTime - DateTime.Now;
 			// Fields are not zero-padded, so 5 min 3 s left reads as 0:5:3.
-			string time1 = timeSpan.Hours +":"+timeSpan.Minutes +":"+timeSpan.Seconds;
-			string totalString = StringConst.shareWarning +time1;
+			string timeLeft = timeSpan.Hours +":"+timeSpan.Minutes +":"+timeSpan.Seconds;
+			string totalString = StringConst.shareWarning +timeLeft;
 			GameObject obj = GameObject.Instantiate(_shareWarning) as GameObject;
 			ShareWaring sc = obj.GetComponent<ShareWaring>();
 			sc.SetText(totalString);

@@ -15,7 +15,7 @@ public class Subtitle : MonoBehaviour
     private Color _black;
     private Color _aplpha;
     private string _displayString;
-    private string[] _subTitle;
+    private string[] _lines;
     private int _count;
     private int _index;
     public bool canClose;
@@ -33,8 +33,8 @@ public class Subtitle : MonoBehaviour
         _index = 0;
         _displayString = string.Empty;
 
-        _subTitle = message.Split('@');
-        _count = _subTitle.Length;
+        _lines = message.Split('@');
+        _count = _lines.Length;
     }
 
     private void OnEnable()
@@ -77,7 +77,7 @@ public class Subtitle : MonoBehaviour
 
     public void GetDisplayString(int index)
     {
-        _displayString += (_subTitle[index] + "\n").ToString();
+        _displayString += (_lines[index] + "\n").ToString();
     }
 
     IEnumerator StartDisplay()

@@ -26,42 +26,42 @@ public class TitleSetting : MonoBehaviour
     [SerializeField]
     private Button _okButton;
 
-    private List<int> _nameList;
+    private List<int> _titleIdList;
 
     private int _selectTitle;
 
     private void Awake()
     {
-        _nameList = new List<int>();
-        LoadNameList();
+        _titleIdList = new List<int>();
+        LoadTitleList();
     }
 
     private void OnEnable()
     {
-        if(_nameList.Count != RecordManager.instance.GetTitlesHadGot().Count)
+        if(_titleIdList.Count != RecordManager.instance.GetTitlesHadGot().Count)
         {
-            LoadNameList();
+            LoadTitleList();
         }
         // Every time the panel opens, the field is reset to the saved name, discarding earlier
         // unsaved edits.
         _newName.text = InfoCenter.instance._playerInfo._name;
     }
 
-    private void LoadNameList()
+    private void LoadTitleList()
     {
         for (int i = 0; i < RecordManager.instance.GetTitlesHadGot().Count; i++)
         {
             var each = RecordManager.instance.GetTitlesHadGot()[i];
-            // _nameList holds title ids that already have entries, so reloading adds only new
+            // _titleIdList holds title ids that already have entries, so reloading adds only new
             // ones.
-            if(_nameList.Contains(each) == true)
+            if(_titleIdList.Contains(each) == true)
             {
                 continue;
             }
             var go = GameObject.Instantiate(_titlePrefeb.gameObject);
             var item = go.GetComponent<TitleItem>();
             item.SetName(each);
-            _nameList.Add(each);
+            _titleIdList.Add(each);
             item.ClickEvent += (TitleItem clickedItem) =>
             {
                 // Picking a title only stores it and shows it as the first entry. It is saved in

@@ -21,9 +21,9 @@ public class TowerFire : MonoBehaviour {
 	//PRIVATE
 	private void PlayRandomAnimation () {
 		// Yields 0, 1 or 2; e.g. value 0.57 gives 57 % 3 = 0.
-		int a = (int)(UnityEngine.Random.value*100) % 3;
+		int animationIndex = (int)(UnityEngine.Random.value*100) % 3;
 		// Fires the trigger named "1", "2" or "3".
-		_animator.SetTrigger( (a+1).ToString() );
+		_animator.SetTrigger( (animationIndex+1).ToString() );
 	}
 	private Animator _animator;
 	

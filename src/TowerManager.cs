@@ -185,11 +185,11 @@ public class TowerManager : MonoBehaviour
 	// 获取当前阶段的首关
 	public Level GetStartLevel()
 	{
-		int num = InfoCenter.instance._playerInfo._currentTowerLevel;
+		int currentLevel = InfoCenter.instance._playerInfo._currentTowerLevel;
 		// Example with 10 floors per stage: for floor 27, (27-1)/10 = 2, so the stage starts at
 		// 21. The indexer throws if that floor has been unloaded.
-		int cur = (num - 1) / _levelCountPerStage;
-		int index = cur * _levelCountPerStage + 1;
+		int stageIndex = (currentLevel - 1) / _levelCountPerStage;
+		int index = stageIndex * _levelCountPerStage + 1;
 		return _levelList[index];
 	}
 

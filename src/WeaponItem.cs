@@ -220,8 +220,8 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         var designHeight = MenuGroup._desighHeight;
         // Converts design-resolution sizes to screen pixels. The tip is offset by half its scaled
         // width to the right or left of the cell.
-        var contentVerScale = width / designWidth;
-        var contentHorScale = height / designHeight;
+        var widthScale = width / designWidth;
+        var heightScale = height / designHeight;
         var tipWidth = _weaponTip.GetComponent<RectTransform>().rect.width;
         var tipHeitht = _weaponTip.GetComponent<RectTransform>().rect.height;
 
@@ -248,13 +248,13 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // Adjust position to ensure it's displayed fully
         if (_weaponTip.transform.position.x  <= width * 0.6)
         {
-            _weaponTip.transform.position = new Vector3 (transform.position.x   + tipWidth*contentVerScale/2,
+            _weaponTip.transform.position = new Vector3 (transform.position.x   + tipWidth*widthScale/2,
                 transform.position.y,
                 transform.position.z);
         }
         if (_weaponTip.transform.position.x  >= width * 0.6)
         {
-            _weaponTip.transform.position = new Vector3 (transform.position.x   - tipWidth * contentVerScale / 2,
+            _weaponTip.transform.position = new Vector3 (transform.position.x   - tipWidth * widthScale / 2,
                 transform.position.y,
                 transform.position.z);
         }
@@ -262,14 +262,14 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (_weaponTip.transform.position.y + tipHeitht/ 2 > height)
         {
             _weaponTip.transform.position = new Vector3(_weaponTip.transform.position.x,
-                transform.position.y + (height - (_weaponTip.transform.position.y+tipHeitht * contentVerScale / 2)),
+                transform.position.y + (height - (_weaponTip.transform.position.y+tipHeitht * widthScale / 2)),
                 transform.position.z);
         }
         // Adjust position to ensure it's displayed fully
-        if (_weaponTip.transform.position.y  - tipHeitht / 2 < 50 * contentVerScale)
+        if (_weaponTip.transform.position.y  - tipHeitht / 2 < 50 * widthScale)
         {
             _weaponTip.transform.position = new Vector3(_weaponTip.transform.position.x,
-                transform.position.y + (50 * contentVerScale + tipHeitht * contentVerScale / 2),
+                transform.position.y + (50 * widthScale + tipHeitht * widthScale / 2),
                 transform.position.z);
         }
     }
@@ -318,23 +318,23 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // Damage
         _damage = weaponRecord.GetString("damage");
         // Range
-        string targetCount = "单";
-        int _targetCount = weaponRecord.GetInteger("target_count");
+        string targetCountText = "单";
+        int targetCount = weaponRecord.GetInteger("target_count");
         // target_count 1 reads as single, 2 shows the number, and any other value, including 0,
         // falls to the "multiple" wording.
-        switch (_targetCount)
+        switch (targetCount)
         {
             case 1:
-                targetCount = "单";
+                targetCountText = "单";
                 break;
             case 2:
-                targetCount = "2";
+                targetCountText = "2";
                 break;
             default:
-                targetCount = "多";
+                targetCountText = "多";
                 break;
         }
-        _range = "攻击" + targetCount + "个目标";
+        _range = "攻击" + targetCountText + "个目标";
 
         // Class
         _class = GetWeaponClass(weaponRecord.GetInteger("class")) + weaponRecord.GetString("type_name");
@@ -352,10 +352,10 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // weapon_fever_attribute_count_max. A value of 0 means the slot is empty and is skipped.
         for (int i = 1; i <= (int)ConfigCenter.instance.GetCommonConfig("weapon_fever_attribute_count_max"); i++)
         {
-            int weapon_fever_attribute = weaponRecord.GetInteger("fever_attr" + i);
-            if (weapon_fever_attribute != 0) 
+            int attributeId = weaponRecord.GetInteger("fever_attr" + i);
+            if (attributeId != 0) 
             {
-                weaponFeverAttributes.Add(weaponFeverAttributeTable.GetRecord(weapon_fever_attribute));
+                weaponFeverAttributes.Add(weaponFeverAttributeTable.GetRecord(attributeId));
             } 
         }
             
@@ -364,11 +364,11 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         foreach (var record in weaponFeverAttributes)
         {
             var idx = record.GetInteger("id");
-            var weapon_fever_attribute = ConfigCenter.instance.GetConfigTable("WeaponFeverAttribute").GetRecord(idx);
-            var bufferDes = weapon_fever_attribute.GetString("description");
-            var p1 = weapon_fever_attribute.GetInteger("des_para1").ToString();
-            var p2 = weapon_fever_attribute.GetInteger("des_para2").ToString();
-            var p3 = weapon_fever_attribute.GetInteger("des_para3").ToString();
+            var attributeRecord = ConfigCenter.instance.GetConfigTable("WeaponFeverAttribute").GetRecord(idx);
+            var bufferDes = attributeRecord.GetString("description");
+            var p1 = attributeRecord.GetInteger("des_para1").ToString();
+            var p2 = attributeRecord.GetInteger("des_para2").ToString();
+            var p3 = attributeRecord.GetInteger("des_para3").ToString();
             // The description is a format string. It receives des_para1 to des_para3 as {0} to
             // {2}, and unused parameters are simply ignored.
             var bufferStr = string.Format(bufferDes, p1, p2, p3);
