@@ -41,8 +41,7 @@ public partial class MainUi
 
 	static GameObject Menu(GameObject group, string name)
 	{
-		GameObject menu = Size(UiObj(name, group, typeof(Image)), 1080, 1400);
-		return menu;
+		return Size(UiObj(name, group, typeof(Image)), 1080, 1400);
 	}
 
 	GameObject BuildPlayerMenu(GameObject group)

@@ -27,7 +27,7 @@ public class DeveilTalk : MonoBehaviour
         string text = string.Empty;
         for(int i = 0; i < _subTitle.Length; i++)
         {
-            text += (_subTitle[i] + "\n").ToString();
+            text += _subTitle[i] + "\n";
         }
         _dialog.text = text;
         StartCoroutine(StartDisplay());

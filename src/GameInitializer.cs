@@ -80,7 +80,6 @@ public class GameInitializer : MonoBehaviour {
 	}
 	
 	private IEnumerator EnterGame () {
-		AsyncOperation async = Application.LoadLevelAsync("Main");
-		yield return async;
+		yield return Application.LoadLevelAsync("Main");
 	}
 }

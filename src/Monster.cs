@@ -150,8 +150,7 @@ public class Monster : Unit
 	
 	public override BigInteger GetNormalAttackDamage ()
 	{
-		BigInteger attack = BigInteger.MultipleReal(_attackDamage, 1f + FeverManager.instance.GetWeaponFeverEffectValue(EffectField.MonsterAttackIncrease));
-		return attack;
+		return BigInteger.MultipleReal(_attackDamage, 1f + FeverManager.instance.GetWeaponFeverEffectValue(EffectField.MonsterAttackIncrease));
 	}
 	
 	public Bounds GetBounds()

@@ -41,9 +41,8 @@ public class ShopItemGold : MonoBehaviour
 
     public void LoadInfo()
     {
-        int count = (int)ConfigCenter.instance.GetCommonConfig("change_gold_need_diamond");
+        _diamondCount = (int)ConfigCenter.instance.GetCommonConfig("change_gold_need_diamond");
         float mult = (float)ConfigCenter.instance.GetCommonConfig("change_gold_magnification");
-        _diamondCount = count;
         _addGold = BigInteger.MultipleReal(TowerManager.instance.GetTopLevelLoot(), mult);
         string text = StringConst.purchers + NumberPrinter.GetNumberDisplay(_addGold) + StringConst.gold;
         _frame.sprite = ResourceLoader.instance.GetWeaponFrame((int)WeaponClass.Myth);

@@ -77,7 +77,7 @@ public class Subtitle : MonoBehaviour
 
     public void GetDisplayString(int index)
     {
-        _displayString += (_lines[index] + "\n").ToString();
+        _displayString += _lines[index] + "\n";
     }
 
     IEnumerator StartDisplay()

@@ -156,7 +156,6 @@ public class TitleSetting : MonoBehaviour
         var lastRecord = ConfigCenter.instance.GetConfigTable("LastName").GetRecord(lastIndex);
         var firstString = firstRecord.GetString("name");
         var lastString = lastRecord.GetString("name");
-        var resultString = firstString + lastString;
-        return resultString;
+        return firstString + lastString;
     }
 }

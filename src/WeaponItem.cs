@@ -116,12 +116,10 @@ public class WeaponItem : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // frame reflects their class.
         if(_status == Status.Acquired)
         {
-            var sprit = ResourceLoader.instance.GetWeaponIcon(weaponRecord.GetString("icon"));
-            _icon.sprite = sprit;
+            _icon.sprite = ResourceLoader.instance.GetWeaponIcon(weaponRecord.GetString("icon"));
         }
 
-        var frameSprite = ResourceLoader.instance.GetWeaponFrame(weaponRecord.GetInteger("class"));
-        _frame.sprite = frameSprite;
+        _frame.sprite = ResourceLoader.instance.GetWeaponFrame(weaponRecord.GetInteger("class"));
 
         if (isNew) 
         {
