@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 7: the tap attack, energy, fever and its buffs.
+// The tap attack, energy, fever and its buffs.
 public class FeverTests : GameTest
 {
 	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.

@@ -3,7 +3,7 @@ using BigIntegerLibrary;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 16 (the guide's three steps) and job 17 (the offline report).
+// The guide's three steps and the offline report.
 public class GuideAndOfflineTests : GameTest
 {
 	static string GuideShows()

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 4 and 5: the heroes menu and the player menu, and the formulas of HeroManager, MonsterManager and PlayerManager.
+// The heroes menu and the player menu, and the formulas of HeroManager, MonsterManager and PlayerManager.
 public class HeroAndPlayerTests : GameTest
 {
 	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.

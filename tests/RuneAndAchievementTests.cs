@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8 (runes) and 9 (achievements), and the rules under them: RecordManager's stages, BonusManager's drops, the
+// Runes and achievements, and the rules under them: RecordManager's stages, BonusManager's drops, the
 // rune sort and descriptions.
 public class RuneAndAchievementTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 14 (settings), job 15 (menus and dialogs), job 18 (devil talk and subtitle).
+// Settings, menus and dialogs, the devil talk and the subtitle.
 public class SettingsAndMenuTests : GameTest
 {
 	static string TextOf(string path)

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 12 (share: rewards, claim, the hour's cool-down) and job 13 (the ranking from the game server).
+// Share (rewards, claim, the hour's cool-down) and the ranking from the game server.
 public class ShareAndRankTests : GameTest
 {
 	static readonly HttpClient Http = new HttpClient();

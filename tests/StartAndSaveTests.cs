@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 1 (start and first login) and job 2 (saves: JSON under the data path, the UUID, the encrypted form).
+// Start and first login, and saves (JSON under the data path, the UUID, the encrypted form).
 public class StartAndSaveTests : GameTest
 {
 	static readonly HttpClient Http = new HttpClient();

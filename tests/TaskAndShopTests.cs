@@ -5,7 +5,7 @@ using BigIntegerLibrary;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10 (daily task) and 11 (shop), and RecordManager's task rules.
+// The daily task and the shop, and RecordManager's task rules.
 public class TaskAndShopTests : GameTest
 {
 	static string TextOf(string path)

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 3: the heroes' battle clears floors, the tower grows and the camera follows; the boss floor's key
+// The heroes' battle clears floors, the tower grows and the camera follows; the boss floor's key
 // unlocks the next stage.
 public class TowerTests : GameTest
 {

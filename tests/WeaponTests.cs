@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 6: the weapon bag, its filters and new marks, equip, unequip, switch and the long-press tooltip.
+// The weapon bag, its filters and new marks, equip, unequip, switch and the long-press tooltip.
 public class WeaponTests : GameTest
 {
 	// Gold boxes drop weapons and runes at random; a fixed seed keeps the runs alike.
